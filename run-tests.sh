@@ -1,0 +1,11 @@
+#!/usr/bin/env bash
+# Installs what is missing (Mono, Xvfb), builds everything and runs all the tests.
+set -euo pipefail
+cd "$(dirname "$0")"
+if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xauth >/dev/null; then
+	apt-get update
+	DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth
+fi
+export MONO_IOMAP=all
+dotnet build CALVILIO.sln
+xvfb-run -a dotnet test CALVILIO.sln --no-build

@@ -1,0 +1,9 @@
+namespace CALVILIO.Common.ExceptionHandling
+{
+	public enum ExceptionHandlerResult
+	{
+		Retry,
+		Rethrow,
+		Handled
+	}
+}

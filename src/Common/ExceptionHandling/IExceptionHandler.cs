@@ -1,0 +1,10 @@
+using System;
+
+namespace CALVILIO.Common.ExceptionHandling
+{
+	public interface IExceptionHandler
+	{
+		bool CanHandle(Exception ex);
+		ExceptionHandlerResult Handle(Exception ex);
+	}
+}

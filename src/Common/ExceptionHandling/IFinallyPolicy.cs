@@ -1,0 +1,7 @@
+namespace CALVILIO.Common.ExceptionHandling
+{
+	public interface IFinallyPolicy
+	{
+		void Execute();
+	}
+}

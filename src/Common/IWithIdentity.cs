@@ -1,0 +1,7 @@
+namespace CALVILIO.Common
+{
+	public interface IWithIdentity
+	{
+		int Id { get; }
+	}
+}

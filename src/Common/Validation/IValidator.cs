@@ -1,0 +1,7 @@
+namespace CALVILIO.Common.Validation
+{
+	public interface IValidator<T>
+	{
+		Notification Validate(T entity);
+	}
+}
