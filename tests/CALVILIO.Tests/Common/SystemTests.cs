@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Threading;
 using CALVILIO.Common.DBC;
 using CALVILIO.Common.System;
 using CALVILIO.Common.System.Impl;
@@ -47,8 +49,11 @@ namespace CALVILIO.Tests.Common
 			IProcessManager manager = new ProcessManager();
 			manager.RunAndWait("true", "", TimeSpan.FromSeconds(30));
 
-			var sleeper = Process.Start("sleep", "60");
-			Assert.True(manager.Kill("sleep"));
+			var program = Path.Combine(Path.GetTempPath(), "calvsleep");
+			File.Copy("/bin/sleep", program, true);
+			var sleeper = Process.Start(program, "60");
+			Thread.Sleep(200);
+			Assert.True(manager.Kill("calvsleep"));
 			Assert.True(sleeper.WaitForExit(10000));
 			Assert.False(manager.Kill("calvilio-no-such-process"));
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Security.Cryptography;
+using CALVILIO.POS.Common.Extensions;
 using CALVILIO.POS.Setup.Common;
 using Microsoft.Win32;
 
@@ -8,23 +9,6 @@ namespace CALVILIO.POS.Setup.Common
     public static class DummyMac
     {
         private static readonly RandomNumberGenerator Random = RandomNumberGenerator.Create();
-        /// <summary>
-        /// Returns a value in [min, max): uint.MaxValue is redrawn, so val / uint.MaxValue stays
-        /// below 1. Example: val = 0x80000000 gives about 0.5, so Next(0, 16) yields 8.
-        /// </summary>
-        private static int Next(this RandomNumberGenerator rng, int min, int max)
-        {
-            uint val = uint.MaxValue;
-            while (val == uint.MaxValue)
-            {
-                var bytes = new byte[4];
-                rng.GetBytes(bytes);
-                val = BitConverter.ToUInt32(bytes, 0);
-            }
-
-            return (int)(min + (max - min) * (val / (double)uint.MaxValue));
-        }
-
         /// <summary>
         /// Writes dmac only when it is absent or empty, so an existing ID is never replaced. Any
         /// failure is logged with its cause and rethrown as a generic setup error.

@@ -1,0 +1,9 @@
+namespace CALVILIO.POS.Common.Licensing
+{
+    public enum LicensingMode
+    {
+        Perpetual,
+        Temporary,
+        Subscription
+    }
+}

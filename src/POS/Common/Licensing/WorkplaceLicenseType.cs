@@ -1,0 +1,10 @@
+namespace CALVILIO.POS.Common.Licensing
+{
+    public enum WorkplaceLicenseType
+    {
+        Unknown,
+        Demo,
+        Classic,
+        Bundle
+    }
+}
