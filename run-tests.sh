@@ -6,6 +6,6 @@ if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command
 	apt-get update
 	DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth
 fi
-export MONO_IOMAP=all
 dotnet build CALVILIO.sln
+. stubs/host.sh
 xvfb-run -a dotnet test CALVILIO.sln --no-build

@@ -65,7 +65,7 @@ namespace CALVILIO.POS.Setup.Common
             Util.Log.Debug($"Ejecutando {path}");
             var psi = new ProcessStartInfo
             {
-                FileName = filename,
+                FileName = path,
                 WorkingDirectory = installPath
             };
             var process = new Process { StartInfo = psi };

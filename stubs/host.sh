@@ -1,0 +1,17 @@
+# Seeds the stand-in Windows host for a run; source it (". stubs/host.sh").
+# Writes the OS build (CALVILIO_OS_BUILD, 19045 by default) and the .NET Framework release
+# (CALVILIO_NET_RELEASE, 528040 by default) into Mono's registry, where Microsoft.Win32.Registry
+# reads them; puts stubs/bin first on PATH, the advapi32 stand-in on LD_LIBRARY_PATH and the
+# service folder (CALVILIO_SERVICES_DIR, stubs/run/services by default) in place.
+stubs="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
+registry="${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine/software/microsoft"
+mkdir -p "$registry/windows nt/currentversion" "$registry/net framework setup/ndp/v4/full"
+printf '<values>\n<value name="CurrentBuildNumber"\ntype="string">%s</value>\n</values>\n' "${CALVILIO_OS_BUILD:-19045}" \
+	> "$registry/windows nt/currentversion/values.xml"
+printf '<values>\n<value name="Release"\ntype="int">%s</value>\n</values>\n' "${CALVILIO_NET_RELEASE:-528040}" \
+	> "$registry/net framework setup/ndp/v4/full/values.xml"
+export CALVILIO_SERVICES_DIR="${CALVILIO_SERVICES_DIR:-$stubs/run/services}"
+mkdir -p "$CALVILIO_SERVICES_DIR"
+export PATH="$stubs/bin:$PATH"
+export MONO_IOMAP=all
+export LD_LIBRARY_PATH="$stubs/advapi32${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
