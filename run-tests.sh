@@ -8,4 +8,7 @@ if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command
 fi
 dotnet build CALVILIO.sln
 . stubs/host.sh
+run="$(mktemp -d)"
+start_sql_server "$run/agora.db"
+trap 'kill $CALVILIO_SQL_PID' EXIT
 xvfb-run -a dotnet test CALVILIO.sln --no-build

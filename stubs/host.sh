@@ -15,3 +15,21 @@ mkdir -p "$CALVILIO_SERVICES_DIR"
 export PATH="$stubs/bin:$PATH"
 export MONO_IOMAP=all
 export LD_LIBRARY_PATH="$stubs/advapi32${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
+
+# Starts the SQL Server stand-in (stubs/SqlServer, built by the solution) on 127.0.0.1 at
+# CALVILIO_SQL_PORT (14330 by default) over the SQLite database file $1, and waits until it listens.
+start_sql_server() {
+	export CALVILIO_SQL_PORT="${CALVILIO_SQL_PORT:-14330}"
+	dotnet "$stubs/SqlServer/bin/Debug/net10.0/SqlServerStandIn.dll" "$CALVILIO_SQL_PORT" "$1" &
+	CALVILIO_SQL_PID=$!
+	wait_for_port "$CALVILIO_SQL_PORT"
+}
+
+wait_for_port() {
+	for _ in $(seq 100); do
+		(exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null && return 0
+		sleep 0.1
+	done
+	echo "nothing listens on 127.0.0.1:$1" >&2
+	return 1
+}
