@@ -10,5 +10,6 @@ dotnet build CALVILIO.sln
 . stubs/host.sh
 run="$(mktemp -d)"
 start_sql_server "$run/agora.db"
-trap 'kill $CALVILIO_SQL_PID' EXIT
+start_activation_server
+trap 'kill $CALVILIO_SQL_PID $CALVILIO_ACTIVATION_PID' EXIT
 xvfb-run -a dotnet test CALVILIO.sln --no-build

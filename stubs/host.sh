@@ -33,3 +33,12 @@ wait_for_port() {
 	echo "nothing listens on 127.0.0.1:$1" >&2
 	return 1
 }
+
+# Starts the licence server's stand-in (stubs/ActivationServer) on 127.0.0.1 at
+# CALVILIO_ACTIVATION_PORT (14380 by default); server.settings.xml's AgoraCenter points at it.
+start_activation_server() {
+	export CALVILIO_ACTIVATION_PORT="${CALVILIO_ACTIVATION_PORT:-14380}"
+	dotnet "$stubs/ActivationServer/bin/Debug/net10.0/ActivationServerStandIn.dll" "$CALVILIO_ACTIVATION_PORT" &
+	CALVILIO_ACTIVATION_PID=$!
+	wait_for_port "$CALVILIO_ACTIVATION_PORT"
+}

@@ -34,6 +34,24 @@ namespace CALVILIO.Tests
 			return folder;
 		}
 
+		/// <summary>
+		/// hibernate.cfg.xml in folder, pointing at the SQL Server stand-in; sql runs there first.
+		/// </summary>
+		public static void Database(string folder, string sql = null)
+		{
+			var connection = $"Data Source=127.0.0.1,{Environment.GetEnvironmentVariable("CALVILIO_SQL_PORT") ?? "14330"};Initial Catalog=agora;User ID=sa;Password=sa";
+			File.WriteAllText(Path.Combine(folder, "hibernate.cfg.xml"), "<?xml version=\"1.0\"?><hibernate-configuration xmlns=\"urn:nhibernate-configuration-2.2\"><session-factory>" +
+				$"<property name=\"connection.connection_string\">{connection}</property></session-factory></hibernate-configuration>");
+			if (sql != null)
+				using (var db = new System.Data.SqlClient.SqlConnection(connection))
+				{
+					db.Open();
+					new System.Data.SqlClient.SqlCommand(sql, db).ExecuteNonQuery();
+				}
+		}
+
+		public static string ActivationUrl => "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("CALVILIO_ACTIVATION_PORT") ?? "14380");
+
 		public static void SetInstallPath(string folder)
 		{
 			using (var key = Registry64.OpenOrCreate(RegistryHive.LocalMachine, AgoraKey))

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
+using CALVILIO.POS.Common.Licensing;
 
 namespace CALVILIO.POS.Licensing
 {

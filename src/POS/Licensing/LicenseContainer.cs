@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CALVILIO.POS.Common;
 using CALVILIO.POS.Common.Extensions;
+using CALVILIO.POS.Common.Licensing;
 using CALVILIO.POS.Common.Localization;
 
 namespace CALVILIO.POS.Licensing

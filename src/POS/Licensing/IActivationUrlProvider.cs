@@ -1,0 +1,7 @@
+namespace CALVILIO.POS.Licensing
+{
+    public interface IActivationUrlProvider
+    {
+        string Url { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CALVILIO.POS.Licensing
+{
+    public interface INanoposLicenseValidator
+    {
+        void Validate();
+    }
+}
