@@ -10,6 +10,7 @@ printf '<values>\n<value name="CurrentBuildNumber"\ntype="string">%s</value>\n</
 	> "$registry/windows nt/currentversion/values.xml"
 printf '<values>\n<value name="Release"\ntype="int">%s</value>\n</values>\n' "${CALVILIO_NET_RELEASE:-528040}" \
 	> "$registry/net framework setup/ndp/v4/full/values.xml"
+export CALVILIO_STUBS="$stubs"
 export CALVILIO_SERVICES_DIR="${CALVILIO_SERVICES_DIR:-$stubs/run/services}"
 mkdir -p "$CALVILIO_SERVICES_DIR"
 export PATH="$stubs/bin:$PATH"
@@ -41,4 +42,17 @@ start_activation_server() {
 	dotnet "$stubs/ActivationServer/bin/Debug/net10.0/ActivationServerStandIn.dll" "$CALVILIO_ACTIVATION_PORT" &
 	CALVILIO_ACTIVATION_PID=$!
 	wait_for_port "$CALVILIO_ACTIVATION_PORT"
+}
+
+# Sets the registry's InstallPath (HKLM\Software\CALVILIO Microelectronics\Agora) to $1, keeping
+# the key's other values (dmac).
+set_install_path() {
+	local key="${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine/software/calvilio microelectronics/agora"
+	mkdir -p "$key"
+	[ -f "$key/values.xml" ] || printf '<values>\n</values>\n' > "$key/values.xml"
+	awk -v path="$1" '
+		/^<value name="InstallPath"$/ { skip = 1; next }
+		skip { skip = 0; next }
+		/^<\/values>/ { gsub(/&/, "\\&amp;", path); gsub(/</, "\\&lt;", path); print "<value name=\"InstallPath\"\ntype=\"string\">" path "</value>" }
+		{ print }' "$key/values.xml" > "$key/values.xml.new" && mv "$key/values.xml.new" "$key/values.xml"
 }

@@ -56,7 +56,7 @@ namespace CALVILIO.POS.Updater.Licensing
                 return true;
             }
 
-            if (this.licenseContainer.LicenseType == LicenseType.None)
+            if (this.licenseContainer.LicenseType == LicenseType.Invalid)
             {
                 Log.Debug("La aplicación no tiene licencias válidas. No se actualizará ninguna licencia.");
                 return true;
