@@ -12,4 +12,5 @@ run="$(mktemp -d)"
 start_sql_server "$run/agora.db"
 start_activation_server
 trap 'kill $CALVILIO_SQL_PID $CALVILIO_ACTIVATION_PID' EXIT
-xvfb-run -a dotnet test CALVILIO.sln --no-build
+# A test that hangs on a dialog fails the run instead of holding it.
+timeout 900 xvfb-run -a dotnet test CALVILIO.sln --no-build

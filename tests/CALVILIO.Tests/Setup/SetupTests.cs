@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CALVILIO.POS.Setup.Common;
@@ -67,6 +68,8 @@ namespace CALVILIO.Tests.Setup
 		public void AnUnhandledExceptionIsShownLoggedAndEndsTheApplication()
 		{
 			var offset = Host.Length(Host.SetupLog);
+			// Program.Main in other tests attached handlers too, where an application attaches one.
+			typeof(Application).GetField("ThreadException", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			new GlobalExceptionHandler().AttachToUnhandledExceptions();
 			using (var dialogs = new Dialogs())
 			using (var form = new Form())
@@ -74,7 +77,9 @@ namespace CALVILIO.Tests.Setup
 				var thrown = false;
 				// Mono reports to ThreadException what a message handler such as Paint throws.
 				form.Paint += (s, e) => { if (!thrown) { thrown = true; throw new InvalidOperationException("fallo {0} inesperado"); } };
-				Application.Run(form);
+				var run = new Thread(() => Application.Run(form));
+				run.Start();
+				Assert.True(run.Join(20000), "the application did not exit");
 				Assert.Equal(new[] { "Error" }, dialogs.Captions);
 			}
 			Assert.Contains("FATAL: Error inesperado\r\n----- EXCEPTION -----\r\nSystem.InvalidOperationException: fallo {0} inesperado", Host.Read(Host.SetupLog, offset));
