@@ -49,16 +49,26 @@ namespace CALVILIO.POS.Setup.Common
             }
         }
 
-        public static bool IsAnyAgoraComponentInstalled => !string.IsNullOrEmpty(GetInstallPath()) && Directory.Exists(GetInstallPath());
+        public static bool IsAnyAgoraComponentInstalled => IsInstalledIn(GetInstallPath());
 
-        public static bool IsAgoraServerInstalled => IsAnyAgoraComponentInstalled && File.Exists(Path.Combine(GetInstallPath(), "AgoraServer.exe"));
+        public static bool IsAgoraServerInstalled => IsServerInstalledIn(GetInstallPath());
+
+        private static bool IsInstalledIn(string installPath) => !string.IsNullOrEmpty(installPath) && Directory.Exists(installPath);
+
+        private static bool IsServerInstalledIn(string installPath) => IsInstalledIn(installPath) && File.Exists(Path.Combine(installPath, "AgoraServer.exe"));
 
         public static bool IsAgoraHubInstalled
         {
             get
             {
-                var settingsFile = Path.Combine(GetInstallPath() ?? "", "server.settings.xml");
-                if (!IsAgoraServerInstalled || !File.Exists(settingsFile))
+                var installPath = GetInstallPath();
+                if (!IsServerInstalledIn(installPath))
+                {
+                    return false;
+                }
+
+                var settingsFile = Path.Combine(installPath, "server.settings.xml");
+                if (!File.Exists(settingsFile))
                 {
                     return false;
                 }
