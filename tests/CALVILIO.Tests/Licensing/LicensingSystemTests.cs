@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using CALVILIO.Common.System;
 using CALVILIO.POS.Common.Exceptions;
 using CALVILIO.POS.Common.Licensing;
 using CALVILIO.POS.Licensing;
@@ -65,10 +66,10 @@ namespace CALVILIO.Tests.Licensing
 			Assert.Equal("Bar", read.Owner.BusinessType);
 		}
 
-		static LicenseContainer Configure(Environment environment)
+		static LicenseContainer Configure(Environment environment, int installedDaysAgo = 5)
 		{
 			DummyMac.GenerateIfNeeded();
-			Host.Database(environment.ApplicationLocation, "create table if not exists Installation ([Date] datetime); delete from Installation; insert into Installation values (date('now', '-3 days')), (date('now', '-5 days'));");
+			Host.Database(environment.ApplicationLocation, $"create table if not exists Installation ([Date] datetime); delete from Installation; insert into Installation values (date('now', '-3 days')), (date('now', '-{installedDaysAgo} days'));");
 			var container = new LicenseContainer();
 			new LicenseSystemConfigurator(new LocalLicenseStore(environment, new FileSystem()), new LicenseFactory(environment), new MachineIdGenerator(), new LicensingDateProvider(environment)).Configure(container);
 			return container;
@@ -82,6 +83,13 @@ namespace CALVILIO.Tests.Licensing
 			Assert.Equal(DateTime.Today.AddDays(-5), container.InstallationDate);
 			Assert.Equal(DateTime.Today.AddDays(25), container.GetAllLicenses().Single().ExpirationDate);
 			Assert.Equal(new MachineIdGenerator().Generate(), container.GetAllLicenses().Single().Machine);
+		}
+
+		[Fact]
+		public void TheDemoExpiresByTheDatabaseDateWhateverTheLocalClock()
+		{
+			using (SystemTime.Custom(() => new DateTime(2020, 1, 1)))
+				Assert.Equal(LicenseType.Invalid, Configure(new Environment(), installedDaysAgo: 40).LicenseType);
 		}
 
 		[Fact]

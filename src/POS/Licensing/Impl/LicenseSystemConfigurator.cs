@@ -21,7 +21,7 @@ namespace CALVILIO.POS.Licensing.Impl
         /// <summary>
         /// Fills the container with the stored licences or, with none stored, the demo licence, which
         /// expires License.DEMO_DAYS after the installation date. A licence for another machine, or
-        /// one expired by the database's current date, is invalidated.
+        /// one expired by the database's current date (the demo too), is invalidated.
         /// </summary>
         public void Configure(LicenseContainer container)
         {
@@ -32,17 +32,16 @@ namespace CALVILIO.POS.Licensing.Impl
 
             container.ClearAllLicenses();
             container.InstallationDate = installationDate;
-            if (!contents.Any())
+            var licenses = contents.Select(this.factory.Create).ToList();
+            if (!licenses.Any())
             {
                 var demo = LicenseContent.DEMO;
-                container.Add(License.Classic(demo.Serial, machineId, demo.Owner, demo.Modules[0].Name, demo.Modules[0].Quantity,
+                licenses.Add(License.Classic(demo.Serial, machineId, demo.Owner, demo.Modules[0].Name, demo.Modules[0].Quantity,
                     LicensingMode.Temporary, installationDate.AddDays(License.DEMO_DAYS)));
-                return;
             }
 
-            foreach (var content in contents)
+            foreach (var license in licenses)
             {
-                var license = this.factory.Create(content);
                 if (license.Machine != machineId || License.IsExpiredDate(currentDate, license.ExpirationDate))
                 {
                     license.Invalidate();
