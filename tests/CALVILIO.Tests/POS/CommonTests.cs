@@ -121,6 +121,8 @@ namespace CALVILIO.Tests.POS
 			Assert.Equal(new[] { 5 }, 5.AsArray());
 			object list = new[] { 1, 2 };
 			Assert.Equal(new object[] { 1, 2 }, list.AsList());
+			// A string held as its own type is one element, not its characters.
+			Assert.Equal(new[] { "abc" }, "abc".AsList());
 		}
 
 		[Fact]

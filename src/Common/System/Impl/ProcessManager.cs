@@ -21,7 +21,7 @@ namespace CALVILIO.Common.System.Impl
         {
             // Process.Start returns null when no new process is started, for example when an
             // existing one is reused.
-            Process p = Process.Start(fileName, arguments);
+            using Process p = Process.Start(fileName, arguments);
 
             if (p == null) 
                 throw new InvalidOperationException(String.Format(Loc.MSG.Err_CannotStartProcess, fileName));

@@ -29,7 +29,7 @@ namespace CALVILIO.POS.Setup.Common
                 UseShellExecute = false
             };
 
-            var process = Process.Start(psiaddUrlAcl);
+            using var process = Process.Start(psiaddUrlAcl);
 
             // Output is read to the end before waiting, so a full output pipe cannot block netsh
             // while this process waits.
@@ -64,7 +64,7 @@ namespace CALVILIO.POS.Setup.Common
 
             // Its exit code is not checked, because deleting fails when no reservation exists yet,
             // as on a first install.
-            var processDeleteUrlAcl = Process.Start(psideleteUrlAcl);
+            using var processDeleteUrlAcl = Process.Start(psideleteUrlAcl);
 
             // Timeout in NetSh
             if (!processDeleteUrlAcl.WaitForExit((int)TimeSpan.FromSeconds(30).TotalMilliseconds))

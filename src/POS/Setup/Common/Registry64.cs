@@ -284,10 +284,11 @@ namespace CALVILIO.POS.Setup.Common
 
             public string GetStringValue(string name)
             {
-                // The buffer holds 1024 characters. On return the API overwrites keyMaxLen with
-                // the data size in bytes.
+                // The buffer holds 1024 characters, and the API takes its size in bytes. On return
+                // the API overwrites keyMaxLen with the data size in bytes.
                 uint keyMaxLen = 1024;
                 var data = new StringBuilder((int)keyMaxLen);
+                keyMaxLen *= sizeof(char);
                 int result = RegQueryValueEx(hKey, name, 0, out var registryType, data, ref keyMaxLen);
                 // A missing value gives null, so callers such as DummyMac treat absent and empty
                 // alike with IsNullOrEmpty.
@@ -315,6 +316,7 @@ namespace CALVILIO.POS.Setup.Common
                     RegistryValueKind.String,
                     intPtrValue,
                     length);
+                Marshal.FreeHGlobal(intPtrValue);
 
                 CheckResult(result, $"No se ha podido establecer el valor {name}");
             }
@@ -331,6 +333,7 @@ namespace CALVILIO.POS.Setup.Common
                     RegistryValueKind.DWord,
                     v.AddrOfPinnedObject(),
                     Marshal.SizeOf(typeof(int)));
+                v.Free();
                 CheckResult(result, $"No se ha podido establecer el valor {name}");
             }
         }

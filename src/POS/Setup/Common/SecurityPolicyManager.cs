@@ -42,7 +42,7 @@ namespace CALVILIO.POS.Setup.Common
                 // and /QUIET suppresses prompts.
                 const string COMMAND = "/CONFIGURE /CFG \"{0}\" /DB dummy.sdb /OVERWRITE /AREAS SECURITYPOLICY USER_RIGHTS /LOG \"{0}.log\" /QUIET";
 
-                var process = new Process
+                using var process = new Process
                 {
                     StartInfo = new ProcessStartInfo
                     {
