@@ -222,7 +222,7 @@ namespace CALVILIO.POS.Setup.Common
             // 64-bit, matching how Windows defines those handles. RegCreateKeyEx opens the key
             // when it already exists, so repeated calls return the existing key.
             int rcResult = RegCreateKeyEx(new IntPtr((int)hive), path, 0, null,
-                RegOption.NonVolatile, RegSAM.WOW64_64Key | RegSAM.AllAccess, IntPtr.Zero, out handle,
+                RegOption.NonVolatile, SAM_DESIRED, IntPtr.Zero, out handle,
                 out result);
             CheckResult(rcResult, $"No se puede abrir la clave {path}");
             return new RegistryKey(handle);
