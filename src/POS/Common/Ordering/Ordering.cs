@@ -101,7 +101,7 @@ namespace CALVILIO.POS.Common.Ordering
 		/// <summary>
 		/// Gets the favorite (suggested) method for deliver back remnant amount
 		/// </summary>
-		/// <returns>empty if there is no remnant or the payments are incompatible; the first refund voucher method if the vouchers exceed the amount to pay or no cash was paid alongside them; otherwise method 1</returns>
+		/// <returns>empty if there is no remnant or the payments are incompatible; the first refund voucher method if the vouchers exceed the amount to pay or no cash was paid alongside them; otherwise the cash method</returns>
 		public Maybe<int> GetChangeMethodId(IPayment[] payments, decimal amountToPay)
 		{
 			if (GetChangeAmount(payments, amountToPay) == decimal.Zero)
@@ -119,8 +119,8 @@ namespace CALVILIO.POS.Common.Ordering
 
 			if (refundVoucherAmount == decimal.Zero)
 			{
-				// With no vouchers the suggestion is always method id 1.
-				return 1;
+				// With no vouchers the suggestion is always the cash method.
+				return Currency.CASH_ID;
 			}
 
 
@@ -131,10 +131,10 @@ namespace CALVILIO.POS.Common.Ordering
 				return firstVoucherPayment.MethodId;
 			}
 			
-			// Vouchers at or below the due amount: method 1 if any cash was paid, otherwise the
+			// Vouchers at or below the due amount: the cash method if any cash was paid, otherwise the
 			// first voucher's method.
 			return (payments.Where(payment => payment.IsCash).Sum(p => p.Amount) != decimal.Zero
-					? 1
+					? Currency.CASH_ID
 					: firstVoucherPayment.MethodId);
 		}
 	}
@@ -218,11 +218,11 @@ namespace CALVILIO.POS.Common.Ordering
 			else if (price == decimal.Zero)
 			{
 				// A zero price with a non-zero cost reports -100.
-				return -new decimal(100);
+				return -100m;
 			}
 
 			// Example: price 10, cost 8 gives 20. A cost above the price gives a negative margin.
-			return Round(new decimal(100)*(1 - cost/price), 2);
+			return Round(100m*(1 - cost/price), 2);
 		}
 	}
 }
