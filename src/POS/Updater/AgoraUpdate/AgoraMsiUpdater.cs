@@ -29,12 +29,11 @@ namespace CALVILIO.POS.Updater.AgoraUpdate
             File.Delete(msiFile);
             Util.Log.Debug(string.Format("Eliminado {0}", msiFile));
 
-            bool result = (exitCode == MSI_EXIT_CODE_REBOOT_REQUIRED);
             switch (exitCode)
             {
                 case 0:
                 case MSI_EXIT_CODE_REBOOT_REQUIRED:
-                    return result;
+                    return exitCode == MSI_EXIT_CODE_REBOOT_REQUIRED;
                 default:
                     throw new ApplicationException(string.Format("No se pudo actualizar Ágora. Código de Error de msiexec.exe: {0}", exitCode));
             }

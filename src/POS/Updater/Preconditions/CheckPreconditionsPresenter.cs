@@ -77,8 +77,7 @@ namespace CALVILIO.POS.Updater.Preconditions
 
             if (Util.IsAnyAgoraComponentInstalled)
             {
-                Version installedVersion = null;
-                installedVersion = AssemblyName.GetAssemblyName(Path.Combine(Util.GetInstallPath(), "CALVILIO.Pos.Common.dll")).Version;
+                Version installedVersion = AssemblyName.GetAssemblyName(Path.Combine(Util.GetInstallPath(), "CALVILIO.Pos.Common.dll")).Version;
                 Version myVersion = Assembly.GetExecutingAssembly().GetName().Version;
 
                 if (installedVersion.Equals(myVersion))
